@@ -10,10 +10,11 @@ namespace TMPro
 		// Custom text input validation function
 		public override char Validate (ref string text, ref int pos, char ch)
 		{
-			// Accepts only ASCII 0–9 and advances the caret by one. Returning '\0' rejects the
-			// character.
+			// Accepts only ASCII 0–9, adds it to the text and advances the caret by one. Returning
+			// '\0' rejects the character.
 			if (ch >= '0' && ch <= '9')
 			{
+				text += ch;
 				pos += 1;
 				return ch;
 			}

@@ -326,8 +326,9 @@ public static class Host
     public static bool Click(string method)
     {
         var b = Live().FirstOrDefault(b => b.Method(method) != null);
-        b?.Method(method).Invoke(b, new object[b.Method(method).GetParameters().Length]);
-        return b != null;
+        var m = b?.Method(method);
+        m?.Invoke(b, new object[m.GetParameters().Length]);
+        return m != null;
     }
 
     public static void Reset()

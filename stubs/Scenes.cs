@@ -25,7 +25,7 @@ public static class SceneManager
 
     public static AsyncOperation UnloadSceneAsync(int sceneBuildIndex)
     {
-        var scene = loaded.Find(s => s.buildIndex == sceneBuildIndex);
+        var scene = loaded.Find(s => s.buildIndex == sceneBuildIndex) ?? throw new ArgumentException("Scene to unload is invalid");
         return Queue(() => Unload(scene));
     }
 

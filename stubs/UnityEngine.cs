@@ -146,7 +146,14 @@ public class MonoBehaviour : Behaviour
     internal bool awoken, started;
 
     internal MethodInfo Method(string name) => GetType().GetMethod(name, Any);
-    internal void Call(string name) => Method(name)?.Invoke(this, null);
+
+    // Calls a script's method with default arguments; as in the engine, what it throws is logged and play goes on.
+    internal void Call(string name)
+    {
+        var m = Method(name);
+        try { m?.Invoke(this, new object[m.GetParameters().Length]); }
+        catch (TargetInvocationException e) { Debug.Log($"{e.InnerException.GetType().Name}: {e.InnerException.Message}"); }
+    }
 
     // Runs to its first yield now; later steps run after Update, until the object is destroyed or hidden.
     public void StartCoroutine(IEnumerator routine)
@@ -326,9 +333,8 @@ public static class Host
     public static bool Click(string method)
     {
         var b = Live().FirstOrDefault(b => b.Method(method) != null);
-        var m = b?.Method(method);
-        m?.Invoke(b, new object[m.GetParameters().Length]);
-        return m != null;
+        b?.Call(method);
+        return b != null;
     }
 
     public static void Reset()

@@ -56,6 +56,7 @@ public static class SceneManager
         active ??= scene;
         builds[index]();
         building = null;
+        Host.Wake();
         Debug.Log($"scene {index} loaded");
     }
 

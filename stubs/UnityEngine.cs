@@ -304,12 +304,18 @@ public static class Host
     static List<MonoBehaviour> Live() => GameObject.all.Where(g => g.scene != null && g.activeInHierarchy)
         .SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList();
 
+    // Awake for what is active and not yet awake: a scene that has finished building, a new or newly shown object.
+    internal static void Wake()
+    {
+        foreach (var b in Live().Where(b => !b.awoken)) { b.awoken = true; b.Call("Awake"); }
+    }
+
     public static void Frame()
     {
         Time.deltaTime = Step * Time.timeScale;
         SceneManager.Step();
+        Wake();
         var live = Live();
-        foreach (var b in live.Where(b => !b.awoken)) { b.awoken = true; b.Call("Awake"); }
         foreach (var b in live.Where(b => !b.started && b.enabled)) { b.started = true; b.Call("Start"); }
         foreach (var b in live.Where(b => b.started && b.enabled && b.gameObject.activeInHierarchy)) b.Call("Update");
         MonoBehaviour.Resume(Time.deltaTime);

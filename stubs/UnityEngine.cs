@@ -31,7 +31,7 @@ public class Object
 
     public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
     {
-        var from = original as GameObject ?? ((Component)(Object)original).gameObject;
+        var from = Holder(original);
         var copy = new GameObject(from.name + "(Clone)") { tag = from.tag };
         foreach (var c in from.components.Skip(1))
         {
@@ -48,8 +48,10 @@ public class Object
     // Destroyed at the end of the frame, or after t seconds of scaled time.
     public static void Destroy(GameObject obj, float t = 0f) => doomed[obj] = t;
 
-    public static void DontDestroyOnLoad(Object target) =>
-        (target as GameObject ?? ((Component)target).gameObject).scene = SceneManager.kept;
+    public static void DontDestroyOnLoad(Object target) => Holder(target).scene = SceneManager.kept;
+
+    // The object itself, or the one a component sits on.
+    static GameObject Holder(Object o) => o as GameObject ?? ((Component)o).gameObject;
 
     internal static void Reap(float dt)
     {

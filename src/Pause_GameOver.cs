@@ -20,7 +20,7 @@ public class Pause_GameOver : MonoBehaviour
     public GameObject ui;
     public bool isGoMain;
     public bool isPause;
-    public List<AsyncOperation> scenesLoading2 = new List<AsyncOperation>();
+    public List<AsyncOperation> scenesLoading = new List<AsyncOperation>();
     float totalSceneProgress;
 
     void Start()
@@ -60,13 +60,13 @@ public class Pause_GameOver : MonoBehaviour
         
         // The title scene is loaded additively before the map is unloaded. Both operations go in
         // one list so the loading bar averages them.
-        scenesLoading2.Add(SceneManager.LoadSceneAsync
+        scenesLoading.Add(SceneManager.LoadSceneAsync
             ((int)SceneIndexes.TITLE_SCREEN, LoadSceneMode.Additive));
 
-        scenesLoading2.Add(SceneManager.UnloadSceneAsync
+        scenesLoading.Add(SceneManager.UnloadSceneAsync
             ((int)SceneIndexes.MAP));
         StartCoroutine(GetSceneLoadProgress());
-        StartCoroutine(GetSceneLoadProgress2());
+        StartCoroutine(HideLoadingScreen());
     }
 
     public void PauseMenu()
@@ -82,24 +82,24 @@ public class Pause_GameOver : MonoBehaviour
         }
         isGoMain = true;
         
-        scenesLoading2.Add(SceneManager.LoadSceneAsync
+        scenesLoading.Add(SceneManager.LoadSceneAsync
             ((int)SceneIndexes.TITLE_SCREEN, LoadSceneMode.Additive));
 
-        scenesLoading2.Add(SceneManager.UnloadSceneAsync
+        scenesLoading.Add(SceneManager.UnloadSceneAsync
             ((int)SceneIndexes.MAP));
         StartCoroutine(GetSceneLoadProgress());
-        StartCoroutine(GetSceneLoadProgress2());
+        StartCoroutine(HideLoadingScreen());
     }
 
     public void RetryGameOver()
     {
         GameManager.GMinstance.loadingScreen.gameObject.SetActive(true);
-        scenesLoading2.Add(SceneManager.LoadSceneAsync
+        scenesLoading.Add(SceneManager.LoadSceneAsync
             ((int)SceneIndexes.MAP, LoadSceneMode.Additive));
-        scenesLoading2.Add(SceneManager.UnloadSceneAsync
+        scenesLoading.Add(SceneManager.UnloadSceneAsync
             ((int)SceneIndexes.MAP));
         StartCoroutine(GetSceneLoadProgress());
-        StartCoroutine(GetSceneLoadProgress2());
+        StartCoroutine(HideLoadingScreen());
     }
 
      public void RetryPause()
@@ -111,12 +111,12 @@ public class Pause_GameOver : MonoBehaviour
         {
             Toggle();
         }
-        scenesLoading2.Add(SceneManager.LoadSceneAsync
+        scenesLoading.Add(SceneManager.LoadSceneAsync
             ((int)SceneIndexes.MAP, LoadSceneMode.Additive));
-        scenesLoading2.Add(SceneManager.UnloadSceneAsync
+        scenesLoading.Add(SceneManager.UnloadSceneAsync
             ((int)SceneIndexes.MAP));
         StartCoroutine(GetSceneLoadProgress());
-        StartCoroutine(GetSceneLoadProgress2());
+        StartCoroutine(HideLoadingScreen());
     }
 
      /// <summary>
@@ -125,25 +125,25 @@ public class Pause_GameOver : MonoBehaviour
      /// </summary>
      public IEnumerator GetSceneLoadProgress()
      {
-         for (int i = 0; i < scenesLoading2.Count; i++)
+         for (int i = 0; i < scenesLoading.Count; i++)
          {
-             while (!scenesLoading2[i].isDone)
+             while (!scenesLoading[i].isDone)
              {
                  totalSceneProgress = 0;
 
-                 foreach(AsyncOperation operation in scenesLoading2)
+                 foreach(AsyncOperation operation in scenesLoading)
                  {
                      totalSceneProgress += operation.progress;
                  }
 
                  // Count is at least 1 here because the outer loop only runs while i < Count.
-                 totalSceneProgress = (totalSceneProgress/scenesLoading2.Count);
+                 totalSceneProgress = (totalSceneProgress/scenesLoading.Count);
 
                  GameManager.GMinstance.textField.text = string.Format("Loading 進度: {0:0%}", totalSceneProgress);
                  GameManager.GMinstance.bar.current = Mathf.RoundToInt(totalSceneProgress * 100);
                  yield return null;
                  
-                 if(scenesLoading2[0].isDone)
+                 if(scenesLoading[0].isDone)
                  {
                      // GetSceneAt indexes the currently loaded scenes, not build indices.
                      SceneManager.SetActiveScene(SceneManager.GetSceneAt((int)SceneIndexes.MAP));
@@ -161,14 +161,14 @@ public class Pause_GameOver : MonoBehaviour
          }
          // Emptied only after every operation reports done, so the next request starts with a
          // fresh list.
-         scenesLoading2.Clear();
+         scenesLoading.Clear();
      }
 
      /// <summary>
      /// Hides the loading screen one frame after the request, without waiting for the operations to
      /// finish.
      /// </summary>
-     public IEnumerator GetSceneLoadProgress2()
+     public IEnumerator HideLoadingScreen()
      {
          yield return null;
          GameManager.GMinstance.loadingScreen.gameObject.SetActive(false);

@@ -55,14 +55,14 @@ public class WaveSpawner : MonoBehaviour
 		// after its first.
 		for(int i = 0;i < waveIndex;i++)
 		{
-			SpawnEmemy();
+			SpawnEnemy();
 			yield return new WaitForSeconds(0.5f);
 		}
 
 		
 	}
 
-	void SpawnEmemy ()
+	void SpawnEnemy ()
 	{
 		Instantiate(enemyPrefab, spawnPoint.position, spawnPoint.rotation);
 	}

@@ -79,22 +79,22 @@ public class turret : MonoBehaviour
 
     void UpdateTarget()
     {
-        GameObject[] enemys = GameObject.FindGameObjectsWithTag (tag1);
+        GameObject[] enemies = GameObject.FindGameObjectsWithTag (tag1);
 
-        float shortestDIstance = Mathf.Infinity;
+        float shortestDistance = Mathf.Infinity;
         GameObject nearestEnemy = null;
 
-        foreach(GameObject enemy in enemys)
+        foreach(GameObject enemy in enemies)
         {
             float distanceToEnemy = Vector3.Distance (transform.position, enemy.transform.position);
-            if(distanceToEnemy < shortestDIstance)
+            if(distanceToEnemy < shortestDistance)
             {
                 nearestEnemy = enemy;
-                shortestDIstance = distanceToEnemy;
+                shortestDistance = distanceToEnemy;
             }
             // This runs on every iteration, but nearestEnemy only ever moves closer. After the
             // loop, target is the overall nearest enemy if it is within range, otherwise null.
-            if(nearestEnemy != null && shortestDIstance <= range)
+            if(nearestEnemy != null && shortestDistance <= range)
             {
                 target = nearestEnemy.transform;
             }

@@ -12,12 +12,12 @@ public class GameTests
 {
     readonly StringWriter said = new();
 
-    // Starts the game as the console player does: scene 0, which loads the title.
+    // Starts the game as the console player does: the manager scene, which loads the title.
     void Title()
     {
         System.Console.SetOut(said);
         Scenes.Setup();
-        Host.Load(0);
+        Host.Load((int)Pause_GameOver.SceneIndexes.MANAGER);
         Host.Run(0.2f);
     }
 
@@ -29,20 +29,20 @@ public class GameTests
     }
 
     static T Find<T>() => GameObject.all.Where(g => g.scene != null).Select(g => g.GetComponent<T>()).First(c => c != null);
-    static string Loaded => string.Join(",", SceneManager.loaded.Select(s => s.buildIndex));
+    static string Loaded => string.Join(",", SceneManager.loaded.Select(s => (Pause_GameOver.SceneIndexes)s.buildIndex));
     int Said(string line) => said.ToString().Split(line).Length - 1;
 
     [Fact]
     public void TheStartLoadsTheTitleAndLoadGameTheMap()
     {
         Title();
-        Assert.Equal("0,1", Loaded);
+        Assert.Equal("MANAGER,TITLE_SCREEN", Loaded);
         var title = Find<Title>();
         var gm = GameManager.GMinstance;
         Host.Click("LoadGame");
         Host.Run(0.2f);
-        Assert.Equal("0,2", Loaded);
-        Assert.Equal(2, SceneManager.active.buildIndex);
+        Assert.Equal("MANAGER,MAP", Loaded);
+        Assert.Equal((int)Pause_GameOver.SceneIndexes.MAP, SceneManager.active.buildIndex);
         Assert.False(gm.UICanvas.activeSelf || gm.UICamera.activeSelf);
         Assert.True(title != null);
     }
@@ -98,7 +98,7 @@ public class GameTests
         Assert.Matches(@"^Loading 進度: \d+%$", gm.textField.text);
         Assert.InRange(gm.bar.current, 1, 99);
         Host.Run(1);
-        Assert.Equal("0,1", Loaded);
+        Assert.Equal("MANAGER,TITLE_SCREEN", Loaded);
         Assert.True(gm.UICamera.activeSelf && gm.UICanvas.activeSelf);
         Assert.False(gm.loadingScreen.activeSelf);
     }
@@ -116,8 +116,8 @@ public class GameTests
         var old = SceneManager.active;
         Host.Click(button);
         Host.Run(0.5f);
-        Assert.Equal("0,2", Loaded);
-        Assert.Equal(2, SceneManager.active.buildIndex);
+        Assert.Equal("MANAGER,MAP", Loaded);
+        Assert.Equal((int)Pause_GameOver.SceneIndexes.MAP, SceneManager.active.buildIndex);
         Assert.NotSame(old, SceneManager.active);
         Assert.Equal((10, 400, false, 1f), (PlayerStats.Lives, PlayerStats.Money, GameManager2.GameIsOver, Time.timeScale));
         Assert.Equal("20下一波", Find<WaveSpawner>().waveCountdownText.text);
